@@ -64,8 +64,6 @@ namespace WebCheck
         {
             string line = string.Empty;
             string block = string.Empty;
-            // This is not reset per page, so items before a page's first heading keep the last
-            // category of the previous page.
             string currentCategory = string.Empty;
 
             pagesToCheck.Load();
@@ -80,6 +78,7 @@ namespace WebCheck
             WebClient wc = new WebClient();
             foreach (string page in pagesToCheck.htmlPages)
             {
+                currentCategory = string.Empty;
                 // A failed download throws out of the constructor before any snapshot or results
                 // file is written.
                 using (Stream stream = wc.OpenRead(page))
