@@ -6,7 +6,6 @@ namespace System.Windows
 {
     public enum MessageBoxResult
     {
-        None = 0,
         OK = 1
     }
 
