@@ -42,8 +42,8 @@ namespace WebCheck
             foreach (string item in filesXML)
             {
                 // The three characters after "prodinfo" must be digits, or int.Parse throws.
-                current = int.Parse(Path.GetFileNameWithoutExtension(item.ToString()).Substring("prodinfo".Length, 3));
-                sl.Add(current, Path.GetFileNameWithoutExtension(item.ToString()));
+                current = int.Parse(Path.GetFileNameWithoutExtension(item).Substring("prodinfo".Length, 3));
+                sl.Add(current, Path.GetFileNameWithoutExtension(item));
                 if (current > last) last = current;
             }
             int index = sl.Count-1;
