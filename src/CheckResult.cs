@@ -60,8 +60,8 @@ namespace WebCheck
             newPriceExcTax = string.Empty;
             oldQuantity = string.Empty;
             newQuantity = string.Empty;
-            oldDateOfCheck = new DateTime(0);
-            newDateOfCheck = new DateTime(0);
+            oldDateOfCheck = DateTime.MinValue;
+            newDateOfCheck = DateTime.MinValue;
         }
     }
 
